@@ -13,8 +13,6 @@ namespace PropertyBagFeatureSample.ApplicationPages {
         protected GridView GridView1;
 
         protected void Page_Load(object sender, EventArgs e) {
-            base.OnLoad(e);
-
             DataSet dataSetDst = new DataSet();
             DataTable tableGuestbook = new DataTable("PropertyBag");
             dataSetDst.Tables.Add(tableGuestbook);
