@@ -9,8 +9,6 @@ namespace Microsoft.SharePoint
 {
     public class SPContext
     {
-        private SPWeb web;
-
         // The context of the current web request; none outside a request.
         public static SPContext Current
         {
@@ -29,17 +27,7 @@ namespace Microsoft.SharePoint
             }
         }
 
-        public SPWeb Web
-        {
-            get
-            {
-                if (web == null)
-                {
-                    web = new SPWeb();
-                }
-                return web;
-            }
-        }
+        public SPWeb Web { get; } = new SPWeb();
     }
 
     public class SPWeb
