@@ -11,7 +11,7 @@ namespace Tests
     // Jobs 1 to 5 as a user runs them, on the site that ./site test starts.
     public class SiteTests
     {
-        private const string Http = "http://127.0.0.1:8080/", Https = "https://127.0.0.1:8443/";
+        private const string Http = "http://127.0.0.1:8080", Https = "https://127.0.0.1:8443";
         private const string List = "/_layouts/PropertyBag.aspx";
 
         private static readonly HttpClient Client = new HttpClient(new HttpClientHandler
@@ -30,6 +30,12 @@ namespace Tests
             HttpResponseMessage response = Get(url);
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             return response.Content.ReadAsStringAsync().Result;
+        }
+
+        // The table of properties on the list page.
+        private static string Properties()
+        {
+            return Regex.Match(Page(Http + List), "<table.*</table>", RegexOptions.Singleline).Value;
         }
 
         // Posts the page's form back with its hidden fields and the given name=value fields.
@@ -52,19 +58,19 @@ namespace Tests
 
         private static string Update(string name, string value, string button = "buttonOK=OK")
         {
-            return Location(Post(Http + "_layouts/UpdateProperty.aspx", "propertyNameTextBox=" + name, "propertyValueTextBox=" + value, button));
+            return Location(Post(Http + "/_layouts/UpdateProperty.aspx", "propertyNameTextBox=" + name, "propertyValueTextBox=" + value, button));
         }
 
         private static string Delete(string name, string button = "buttonOK=OK")
         {
-            return Location(Post(Http + "_layouts/DeleteProperty.aspx", "propertyNameTextBox=" + name, button));
+            return Location(Post(Http + "/_layouts/DeleteProperty.aspx", "propertyNameTextBox=" + name, button));
         }
 
         [Fact]
         public void PropertyBagListsThePropertiesAndItsButtonsGoToTheEditPages()
         {
             Update("colour", "blue");
-            Assert.Contains("<td>colour</td><td>blue</td>", Page(Http + List));
+            Assert.Contains("<td>colour</td><td>blue</td>", Properties());
             Assert.Equal("/_layouts/UpdateProperty.aspx", Location(Post(Http + List, "buttonOK=OK")));
             Assert.Equal("/_layouts/UpdateProperty.aspx", Location(Post(Http + List, "buttonUpdate=Update")));
             Assert.Equal("/_layouts/DeleteProperty.aspx", Location(Post(Http + List, "buttonDelete=Delete")));
@@ -76,9 +82,9 @@ namespace Tests
             Assert.Equal(List, Update("size", "10"));
             Assert.Equal(List, Update("size", "12"));
             Assert.Equal(List, Update("size", "14", "buttonCancel=Cancel"));
-            string page = Page(Http + List);
-            Assert.Single(Regex.Matches(page, "<td>size</td>"));
-            Assert.Contains("<td>size</td><td>12</td>", page);
+            string properties = Properties();
+            Assert.Single(Regex.Matches(properties, "<td>size</td>"));
+            Assert.Contains("<td>size</td><td>12</td>", properties);
         }
 
         [Fact]
@@ -86,13 +92,12 @@ namespace Tests
         {
             Update("weight", "5");
             Assert.Equal(List, Delete("weight", "buttonCancel=Cancel"));
-            Assert.Contains("<td>weight</td>", Page(Http + List));
+            Assert.Contains("<td>weight</td>", Properties());
             Assert.Equal(List, Delete("weight"));
-            string before = Page(Http + List);
+            string before = Properties();
             Assert.DoesNotContain("<td>weight</td>", before);
             Assert.Equal(List, Delete("nothere"));
-            Assert.Equal(Regex.Match(before, "<table.*</table>", RegexOptions.Singleline).Value,
-                Regex.Match(Page(Http + List), "<table.*</table>", RegexOptions.Singleline).Value);
+            Assert.Equal(before, Properties());
         }
 
         [Fact]
@@ -100,10 +105,10 @@ namespace Tests
         {
             string log = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../../../.run/mono.log");
             int before = File.ReadAllText(log).Length;
-            Assert.Contains("<td>aaa</td><td>bbb</td>", Page(Http + "WebForm1.aspx"));
+            Assert.Contains("<td>aaa</td><td>bbb</td>", Page(Http + "/WebForm1.aspx"));
             foreach (string command in new[] { "Select", "Update", "Delete" })
             {
-                HttpResponseMessage response = Post(Http + "WebForm1.aspx", "__EVENTTARGET=GridView1", "__EVENTARGUMENT=" + command + "$0");
+                HttpResponseMessage response = Post(Http + "/WebForm1.aspx", "__EVENTTARGET=GridView1", "__EVENTARGUMENT=" + command + "$0");
                 Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             }
             Assert.Equal("Updating\nDeleting\n", File.ReadAllText(log).Substring(before));
@@ -113,14 +118,14 @@ namespace Tests
         public void RequireSslMovesSitePagesBetweenHttpAndHttps()
         {
             Update("requiressl", "yes");
-            Assert.Equal(Https + "WebForm1.aspx?a=1", Location(Get(Http + "WebForm1.aspx?a=1")));
-            Assert.Contains("aaa", Page(Https + "WebForm1.aspx?a=1"));
+            Assert.Equal(Https + "/WebForm1.aspx?a=1", Location(Get(Http + "/WebForm1.aspx?a=1")));
+            Assert.Contains("aaa", Page(Https + "/WebForm1.aspx?a=1"));
             Assert.Contains("gridView1", Page(Http + List));
             Update("requiressl", "no");
-            Assert.Equal(Http + "WebForm1.aspx?a=1", Location(Get(Https + "WebForm1.aspx?a=1")));
+            Assert.Equal(Http + "/WebForm1.aspx?a=1", Location(Get(Https + "/WebForm1.aspx?a=1")));
             Delete("requiressl");
-            Assert.Contains("aaa", Page(Http + "WebForm1.aspx"));
-            Assert.Equal(Http + "WebForm1.aspx", Location(Get(Https + "WebForm1.aspx")));
+            Assert.Contains("aaa", Page(Http + "/WebForm1.aspx"));
+            Assert.Equal(Http + "/WebForm1.aspx", Location(Get(Https + "/WebForm1.aspx")));
         }
     }
 }
