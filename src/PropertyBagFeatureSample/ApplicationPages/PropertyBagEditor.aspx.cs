@@ -39,8 +39,8 @@ namespace PropertyBagFeatureSample.ApplicationPages
                 DataSet dataSetDst = new DataSet();
 
                 // Create a table which will hold the data in the property bag.
-                DataTable tableGuestbook = new DataTable("PropertyBag");
-                dataSetDst.Tables.Add(tableGuestbook);
+                DataTable tablePropertyBag = new DataTable("PropertyBag");
+                dataSetDst.Tables.Add(tablePropertyBag);
 
                 // Setup the table schema.
                 DataColumn dataColumn;
@@ -54,10 +54,10 @@ namespace PropertyBagFeatureSample.ApplicationPages
                 foreach (string key in myWeb.Properties.Keys)
                 {
                     DataRow dataRow;
-                    dataRow = tableGuestbook.NewRow();
+                    dataRow = tablePropertyBag.NewRow();
                     dataRow["Property"] = key;
                     dataRow["Value"] = myWeb.Properties[key];
-                    tableGuestbook.Rows.Add(dataRow);
+                    tablePropertyBag.Rows.Add(dataRow);
                 }
 
                 return dataSetDst;

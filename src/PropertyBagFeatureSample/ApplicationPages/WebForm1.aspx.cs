@@ -14,18 +14,18 @@ namespace PropertyBagFeatureSample.ApplicationPages {
 
         protected void Page_Load(object sender, EventArgs e) {
             DataSet dataSetDst = new DataSet();
-            DataTable tableGuestbook = new DataTable("PropertyBag");
-            dataSetDst.Tables.Add(tableGuestbook);
+            DataTable tablePropertyBag = new DataTable("PropertyBag");
+            dataSetDst.Tables.Add(tablePropertyBag);
             DataColumn dataColumn;
             dataColumn = new DataColumn("Property", System.Type.GetType("System.String"));
             dataSetDst.Tables["PropertyBag"].Columns.Add(dataColumn);
             dataColumn = new DataColumn("Value", System.Type.GetType("System.String"));
             dataSetDst.Tables["PropertyBag"].Columns.Add(dataColumn);
             DataRow dataRow;
-            dataRow = tableGuestbook.NewRow();
+            dataRow = tablePropertyBag.NewRow();
             dataRow["Property"] = "aaa";
             dataRow["Value"] = "bbb";
-            tableGuestbook.Rows.Add(dataRow);
+            tablePropertyBag.Rows.Add(dataRow);
 
             GridView1.DataSource = dataSetDst;
             GridView1.DataBind();
