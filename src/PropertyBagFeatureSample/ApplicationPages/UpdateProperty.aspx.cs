@@ -61,7 +61,7 @@ namespace PropertyBagFeatureSample.ApplicationPages
             }
         }
 
-        #region Event handers
+        #region Event handlers
 
         protected void HandleOKButtonClick(object sender, EventArgs e)
         {

@@ -63,7 +63,7 @@ namespace Samples
                             requireSSL = (spContext.Web.Properties["requiressl"].ToString().ToLower() == "yes");
                         }
                         //
-                        // Abort is the requested URL matches "_layouts" ie: is an admin page
+                        // Abort if the requested URL matches "_layouts" ie: is an admin page
                         //
                         string pathAndQuery = context.Request.Url.PathAndQuery;
                         if (pathAndQuery.ToLower().Contains("_layouts")) return;
@@ -80,7 +80,7 @@ namespace Samples
                             return;
                         }
                         //
-                        // ... or redirect to http: is sssl is not required.
+                        // ... or redirect to http: if ssl is not required.
                         //
                         if (!requireSSL & context.Request.IsSecureConnection)
                         {
