@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Jobs 1 to 5 as a user runs them, on the site that ./site test starts.
+    // The editor pages, WebForm1 and the SSL module as a user runs them, on the site that ./site test starts.
     public class SiteTests
     {
         private const string Http = "http://127.0.0.1:8080", Https = "https://127.0.0.1:8443";
